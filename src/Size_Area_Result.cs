@@ -1,0 +1,8 @@
+namespace TestApp
+{
+    class Size_Area_Result
+    {
+        public Size_Area_Entry entry;
+        public int index;
+    }
+}
