@@ -17,11 +17,7 @@ namespace TestApp.Tests
             form.searchButton.PerformClick();
 
             FAN fan = SearchTests.LoadFan("SWSI-2");
-            SearchParams searchParams = new SearchParams();
-            searchParams.flow = 5000;
-            searchParams.staticPressure = 8;
-            searchParams.type = "SWSI-2";
-            ArrayList expected = fan.DoSearchEx(searchParams);
+            ArrayList expected = fan.DoSearchEx(SearchTests.Duty(fan, 5000, 8, -1, false));
 
             Assert.NotEmpty(expected);
             Assert.Equal(expected.Count, form.resultsGrid.Rows.Count);

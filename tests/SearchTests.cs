@@ -18,7 +18,7 @@ namespace TestApp.Tests
             throw new ArgumentException(type);
         }
 
-        private static SearchParams Duty(FAN fan, int flow, double staticPressure, int outletVelocity, bool defaultOV)
+        internal static SearchParams Duty(FAN fan, int flow, double staticPressure, int outletVelocity, bool defaultOV)
         {
             SearchParams searchParams = new SearchParams();
             searchParams.flow = flow;
