@@ -280,7 +280,7 @@ namespace TestApp
 
 
                     //has the desired fall on the current curve
-                    resultCurveIndex = isClose(generatedCurve, userCFM, userSP, CFMPercentagePlus, CFMPercentagePlus, SPPercentagePlus, SPPercentagePlus);
+                    resultCurveIndex = isClose(generatedCurve, userCFM, userSP, CFMPercentagePlus, CFMPercentageMinus, SPPercentagePlus, SPPercentageMinus);
                     if (resultCurveIndex != -1)
                     {
                         //found 

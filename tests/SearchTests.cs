@@ -49,6 +49,14 @@ namespace TestApp.Tests
                 Assert.Equal(Math.Round(10000 * (velocityPressure + 1.0) / (63.6 * result.HP), 2), result.efficiency);
                 Assert.StartsWith("Class-", result.Class);
             }
+
+            // With no plus window, only a point at or above the request within the minus window
+            // passes: the same size, at no lower speed.
+            fan.CFMPercentagePlus = 0;
+            fan.SPPercentagePlus = 0;
+            SearchResult minusOnly = (SearchResult)Assert.Single(fan.DoSearchEx(Duty(fan, 10000, 1.0, 2000, false)));
+            Assert.Equal(33, minusOnly.SIZE);
+            Assert.True(minusOnly.RPM >= ((SearchResult)results[0]).RPM);
         }
 
         [Fact]
