@@ -67,11 +67,9 @@ namespace TestApp
 
             int sz = 0;
             double area = 0.0;
-            XmlNode inner_node;
 
             Size_Area_Entry size_area_entry = null;
             XmlNode curveEntries_node_c = null;
-            XmlNode curveEntry_node_c;
             XmlNode hp_node_c = null;
             XmlNode sp_node_c = null;
             XmlNode cfm_node_c = null;
@@ -86,9 +84,8 @@ namespace TestApp
 
             
 
-            foreach (XmlNode inner_node_x in size_to_area_node.ChildNodes)
+            foreach (XmlNode inner_node in size_to_area_node.ChildNodes)
             {
-                inner_node = inner_node_x;               
                 // Entries without exactly two children, size then area, are skipped silently. The
                 // list keeps file order, which the "first larger area" searches depend on.
                 if (inner_node.ChildNodes.Count == 2)
@@ -120,9 +117,8 @@ namespace TestApp
                     }
                     curve.RPM = int.Parse(curve_node.ChildNodes[1].InnerText);
                     curveEntries_node_c = curve_node.ChildNodes[2];
-                    foreach (XmlNode curveEntryx_node_c in curveEntries_node_c.ChildNodes)
+                    foreach (XmlNode curveEntry_node_c in curveEntries_node_c.ChildNodes)
                     {
-                        curveEntry_node_c = curveEntryx_node_c;
                         // Each point must be HP, SP and CFM in that order; other shapes are
                         // skipped.
                         if (curveEntry_node_c.ChildNodes.Count == 3)
