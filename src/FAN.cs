@@ -199,7 +199,7 @@ namespace TestApp
                 // The required area is flow over velocity, for example 10000 CFM at 2000 gives
                 // 5.0. A velocity of 0 yields infinity or NaN, which no area exceeds, so that
                 // velocity adds no candidate.
-                dischargeArea = ((double)(searchParams.flow)) / (double)(ov);
+                dischargeArea = (double)searchParams.flow / ov;
                 Size_Area_Entry closestFit = FindClosestAreatoSize(size_to_area_list, dischargeArea, searchParams.type);
                 if (closestFit != null)
                 {
@@ -508,15 +508,12 @@ namespace TestApp
                     // Horsepower is scaled by requested over selected flow, and the type gets that
                     // ratio as a percentage. For example, 9500 requested against 10000 on the
                     // curve gives a factor of 0.95, HP times 0.95 and the type suffix "-95".
-                    double factor = ((double)userCFM / (double)(SelectedCurveEntry.CFM));
-                    double factor2 = factor;
-                    resultItemSR.HP = resultItemSR.HP * factor2;
+                    double factor = (double)userCFM / SelectedCurveEntry.CFM;
+                    resultItemSR.HP = resultItemSR.HP * factor;
                     factor = factor * 100.0;
                     factor = Math.Round(factor, 0);
 
-                    String newType = "";
-                    newType = type + "-" + factor.ToString();
-                    resultItemSR.TYPE = newType;
+                    resultItemSR.TYPE = type + "-" + factor.ToString();
                     int tempRPM = (int)resultItemSR.RPM;
 
 
@@ -614,7 +611,7 @@ namespace TestApp
             {
                 resultItem = new SearchResult();
                 int ov = (int)ie.Current;
-                dischargeArea = ((double)(searchParams.flow)) / (double)(ov);
+                dischargeArea = (double)searchParams.flow / ov;
                 // Sizes stay unconverted here, and the match index is kept so the next two list
                 // entries can also be tried.
                 Size_Area_Result closestFit = FindClosestAreatoSizeWithIndex(size_to_area_list, dischargeArea, searchParams.type);
@@ -729,7 +726,6 @@ namespace TestApp
                     resultItemSR.RPM = unknownRPM;
                     resultItemSR.HP = SelectedCurveEntry.HP;
 
-                    int tempSize = resultItemSR.SIZE;
                     int tempRPM = (int)resultItemSR.RPM;
 
                        
@@ -741,7 +737,7 @@ namespace TestApp
                     else
                     {
                         // SIZE here is the unconverted table size used for the class lookup.
-                        closestClassRow = getClassEntrybySize(tempSize);
+                        closestClassRow = getClassEntrybySize(resultItemSR.SIZE);
                         if (closestClassRow != null)
                         {
                             if (tempRPM <= closestClassRow.class1RPMMax)
@@ -890,8 +886,8 @@ namespace TestApp
             int curIndex = 0;
 
             Curve_Entry curveEntryObj;
-            int cfmPercentageValue = (int)(((double)cfmPercentage / 100.0) * userCFM);
-            double spPercentageValue = (double)(((double)spPercentage / 100.0) * userSP);
+            int cfmPercentageValue = (int)(cfmPercentage / 100.0 * userCFM);
+            double spPercentageValue = spPercentage / 100.0 * userSP;
             int cfmElement;
             double spElement;
 
@@ -934,11 +930,11 @@ namespace TestApp
             // Plus tolerances apply when the request lies above the curve point, minus tolerances
             // when it lies below. With 10000 CFM, plus 5 and minus 10, a point at 10800 passes on
             // flow (800 < 1000) but one at 9400 fails (600 is not < 500).
-            int cfmPercentagePlusValue = (int)(((double)cfmPercentagePlus / 100.0) * userCFM);
-            int cfmPercentageMinusValue = (int)(((double)cfmPercentageMinus / 100.0) * userCFM);
-            double spPercentagePlusValue = (double)(((double)spPercentagePlus / 100.0) * userSP);
+            int cfmPercentagePlusValue = (int)(cfmPercentagePlus / 100.0 * userCFM);
+            int cfmPercentageMinusValue = (int)(cfmPercentageMinus / 100.0 * userCFM);
+            double spPercentagePlusValue = spPercentagePlus / 100.0 * userSP;
 
-            double spPercentageMinusValue = (double)(((double)spPercentageMinus / 100.0) * userSP);
+            double spPercentageMinusValue = spPercentageMinus / 100.0 * userSP;
 
             int cfmElementPlus = 0;
             int cfmElementMinus = 0;
@@ -1076,8 +1072,8 @@ namespace TestApp
             // Tolerances are fractions of the requested values, and the flow tolerance is
             // truncated to int. For example, 10000 CFM at 5 gives 500 and 4.0 SP at 5 gives 0.2.
             // Both tests use strict less-than.
-            int cfmPercentageValue = (int) (((double)cfmPercentage / 100.0) * userCFM);
-            double spPercentageValue = (double) (((double)spPercentage / 100.0) * userSP);
+            int cfmPercentageValue = (int)(cfmPercentage / 100.0 * userCFM);
+            double spPercentageValue = spPercentage / 100.0 * userSP;
 
             int cfmElement;
             double spElement;

@@ -10,22 +10,22 @@ namespace TestApp
     {
         public static int calculateCFM2(int cfm, int knownRPM, int unknownRPM, int knownSize, int unknownSize)
         {
-            double rpmRatio = (double)unknownRPM / (double)knownRPM;
-            double sizeRatio = (double)unknownSize / (double)knownSize;
+            double rpmRatio = (double)unknownRPM / knownRPM;
+            double sizeRatio = (double)unknownSize / knownSize;
             return (int)(cfm * rpmRatio * Math.Pow(sizeRatio, 3));
         }
 
         public static double calculateSP2(double sp, int knownRPM, int unknownRPM, int knownSize, int unknownSize)
         {
-            double rpmRatio = (double)unknownRPM / (double)knownRPM;
-            double sizeRatio = (double)unknownSize / (double)knownSize;
+            double rpmRatio = (double)unknownRPM / knownRPM;
+            double sizeRatio = (double)unknownSize / knownSize;
             return sp * Math.Pow(rpmRatio, 2) * Math.Pow(sizeRatio, 2);
         }
 
         public static double calculateHP2(double hp, int knownRPM, int unknownRPM, int knownSize, int unknownSize)
         {
-            double rpmRatio = (double)unknownRPM / (double)knownRPM;
-            double sizeRatio = (double)unknownSize / (double)knownSize;
+            double rpmRatio = (double)unknownRPM / knownRPM;
+            double sizeRatio = (double)unknownSize / knownSize;
             return hp * Math.Pow(rpmRatio, 3) * Math.Pow(sizeRatio, 5);
         }
 
