@@ -162,9 +162,9 @@ namespace TestApp
             ArrayList searchResultList = new ArrayList();
             ArrayList outletVelocities = new ArrayList();
             SearchResult resultItem,resultItemSR;
-            int outputCFM, generatedCFM;
+            int outputCFM;
             int userCFM;
-            double outputHP, resultPoint, resultPoint2, generatedSP;
+            double outputHP, outputSP;
             Curve_Entry curveEntryObj;
 
             Curve generatedCurve = null;
@@ -258,17 +258,13 @@ namespace TestApp
                     {
                         curveEntryObj = (Curve_Entry)curveEntryIterator.Current;
 
-                        //get known axis entries
-                        generatedCFM = curveEntryObj.CFM;
-                        generatedSP = curveEntryObj.SP;
-                        outputHP = curveEntryObj.HP;
-                        outputCFM = Utility.calculateCFM2(generatedCFM, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint2 = Utility.calculateSP2(generatedSP, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint = Utility.calculateHP2(outputHP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputCFM = Utility.calculateCFM2(curveEntryObj.CFM, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputSP = Utility.calculateSP2(curveEntryObj.SP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputHP = Utility.calculateHP2(curveEntryObj.HP, knownRPM, unknownRPM, knownSize, unknownSize);
 
                         Curve_Entry curve_entry = new Curve_Entry();
-                        curve_entry.SP = resultPoint2;
-                        curve_entry.HP = resultPoint;
+                        curve_entry.SP = outputSP;
+                        curve_entry.HP = outputHP;
                         curve_entry.CFM = outputCFM;
                         generatedCurve.curveEntries.Add(curve_entry);                        
                     }
@@ -386,9 +382,9 @@ namespace TestApp
             }
 
             SearchResult resultItem, resultItemSR;
-            int outputCFM, generatedCFM;
+            int outputCFM;
             int userCFM;
-            double outputHP, resultPoint, resultPoint2, generatedSP;
+            double outputHP, outputSP;
             Curve_Entry curveEntryObj;
 
             Curve generatedCurve = null;
@@ -456,20 +452,16 @@ namespace TestApp
                     {
                         curveEntryObj = (Curve_Entry)curveEntryIterator.Current;
 
-                        //get known axis entries
-                        generatedCFM = curveEntryObj.CFM;
-                        generatedSP = curveEntryObj.SP;
-                        outputHP = curveEntryObj.HP;
-                        outputCFM = Utility.calculateCFM2(generatedCFM, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint2 = Utility.calculateSP2(generatedSP, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint = Utility.calculateHP2(outputHP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputCFM = Utility.calculateCFM2(curveEntryObj.CFM, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputSP = Utility.calculateSP2(curveEntryObj.SP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputHP = Utility.calculateHP2(curveEntryObj.HP, knownRPM, unknownRPM, knownSize, unknownSize);
                         // Horsepower is rounded to two decimals here, before the flow-ratio
                         // scaling applied after selection.
-                        resultPoint = Math.Round(resultPoint, 2);
+                        outputHP = Math.Round(outputHP, 2);
 
                         Curve_Entry curve_entry = new Curve_Entry();
-                        curve_entry.SP = resultPoint2;
-                        curve_entry.HP = resultPoint;
+                        curve_entry.SP = outputSP;
+                        curve_entry.HP = outputHP;
                         curve_entry.CFM = outputCFM;
                         generatedCurve.curveEntries.Add(curve_entry);
                     }
@@ -579,9 +571,9 @@ namespace TestApp
             ArrayList searchResultList = new ArrayList();
             ArrayList outletVelocities = new ArrayList();
             SearchResult resultItem, resultItemSR;
-            int outputCFM, generatedCFM;
+            int outputCFM;
             int userCFM;
-            double outputHP, resultPoint, resultPoint2, generatedSP;
+            double outputHP, outputSP;
             Curve_Entry curveEntryObj;
 
             Curve generatedCurve = null;
@@ -690,18 +682,14 @@ namespace TestApp
                     {
                         curveEntryObj = (Curve_Entry)curveEntryIterator.Current;
 
-                        //get known axis entries
-                        generatedCFM = curveEntryObj.CFM;
-                        generatedSP = curveEntryObj.SP;
-                        outputHP = curveEntryObj.HP;
-                        outputCFM = Utility.calculateCFM2(generatedCFM, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint2 = Utility.calculateSP2(generatedSP, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint = Utility.calculateHP2(outputHP, knownRPM, unknownRPM, knownSize, unknownSize);
-                        resultPoint = Math.Round(resultPoint,2);
+                        outputCFM = Utility.calculateCFM2(curveEntryObj.CFM, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputSP = Utility.calculateSP2(curveEntryObj.SP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputHP = Utility.calculateHP2(curveEntryObj.HP, knownRPM, unknownRPM, knownSize, unknownSize);
+                        outputHP = Math.Round(outputHP,2);
                         
                         Curve_Entry curve_entry = new Curve_Entry();
-                        curve_entry.SP = resultPoint2;
-                        curve_entry.HP = resultPoint;
+                        curve_entry.SP = outputSP;
+                        curve_entry.HP = outputHP;
                         curve_entry.CFM = outputCFM;
                         generatedCurve.curveEntries.Add(curve_entry);
                     }
