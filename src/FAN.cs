@@ -328,7 +328,7 @@ namespace TestApp
                     //Tipping Speed = OV/4005 (wheel velocity factor)
 
                     int ov = resultItemSR.OV;
-                    double statsPSI = resultItemSR.STATICPRESSURE;
+                    double staticPressure = resultItemSR.STATICPRESSURE;
                     double cfm = resultItemSR.FLOW;
                     double hp = resultItemSR.HP;
 
@@ -338,7 +338,7 @@ namespace TestApp
                     // = 70.74.
                     double y = ((double)ov) / 4005;
                     double velocity_pressure = Math.Pow(y, 2);
-                    double total_pressure = velocity_pressure + statsPSI;
+                    double total_pressure = velocity_pressure + staticPressure;
                     // All operands are double, so an HP of 0 gives infinity or NaN instead of
                     // throwing.
                     double total_efficiency = (cfm * total_pressure) / (63.6 * hp);
@@ -364,7 +364,7 @@ namespace TestApp
 
             IEnumerator ie = spMappingsRows.GetEnumerator();
             SpMappingsRowEntry spMappingsRow=null;
-            int firstFitIndex = -1;
+            int firstFitSize = -1;
             int curIndex = 0;
             while (ie.MoveNext())
             {
@@ -376,7 +376,7 @@ namespace TestApp
                 // in list order wins.
                 if (searchParams.staticPressure > spMappingsRow.MinSP && searchParams.staticPressure <= spMappingsRow.MaxSP)
                 {
-                    firstFitIndex = spMappingsRow.Size;
+                    firstFitSize = spMappingsRow.Size;
                     break;
                 }
             }
@@ -395,7 +395,7 @@ namespace TestApp
             
             resultItem = new SearchResult();
             resultItem.TYPE = searchParams.type;
-            resultItem.SIZE = firstFitIndex;
+            resultItem.SIZE = firstFitSize;
             resultItem.FLOW = searchParams.flow;
             resultItem.STATICPRESSURE = searchParams.staticPressure;
             resultItem.OV = 0;
@@ -406,7 +406,7 @@ namespace TestApp
             sizeOptionsList.Add(resultItem);
 
             // Candidates are the matched row's size followed by the size of every later row. With
-            // no match, firstFitIndex stays -1 and curIndex equals Count, so the only candidate
+            // no match, firstFitSize stays -1 and curIndex equals Count, so the only candidate
             // has size -1.
             for (int ix = curIndex; ix < spMappingsRows.Count; ix++)
             {   
@@ -544,14 +544,14 @@ namespace TestApp
                     //Tipping Speed = OV/4005 (wheel velocity factor)
 
                     int ov = resultItemSR.OV;
-                    double statsPSI = resultItemSR.STATICPRESSURE;
+                    double staticPressure = resultItemSR.STATICPRESSURE;
                     double cfm = resultItemSR.FLOW;
                     double hp = resultItemSR.HP;
 
                     
                     double y = ((double)ov) / 4005;
                     double velocity_pressure = Math.Pow(y, 2);
-                    double total_pressure = velocity_pressure + statsPSI;
+                    double total_pressure = velocity_pressure + staticPressure;
                     double total_efficiency = (cfm * total_pressure) / (63.6 * hp);
                     total_efficiency = Math.Round(total_efficiency, 2);
                     //Total Efficiency = (CFM * Total Pressure) / (63.6 * HP)
@@ -752,14 +752,14 @@ namespace TestApp
                     //Tipping Speed = OV/4005 (wheel velocity factor)
 
                     int ov = resultItemSR.OV;
-                    double statsPSI = resultItemSR.STATICPRESSURE;
+                    double staticPressure = resultItemSR.STATICPRESSURE;
                     double cfm = resultItemSR.FLOW;
                     double hp = resultItemSR.HP;
 
 
                     double y = ((double)ov) / 4005;
                     double velocity_pressure = Math.Pow(y, 2);
-                    double total_pressure = velocity_pressure + statsPSI;
+                    double total_pressure = velocity_pressure + staticPressure;
                     double total_efficiency = (cfm*total_pressure)/(63.6*hp);
                     total_efficiency = Math.Round(total_efficiency, 2);
                     //Total Efficiency = (CFM * Total Pressure) / (63.6 * HP)
